@@ -493,7 +493,7 @@ public class GameAddons : MonoBehaviour {
 				if(Ground.renderer.materials[3].color.a <= .1f)
 				{
 					Color c = Ground.renderer.materials[3].color;
-					c.a = 1.0f;
+					c.a = 0.0f;
 					Ground.renderer.materials[3].color = c;
 					Debug.Log("Ground Alpha Complete!");
 					exitCheck = true;

@@ -63,7 +63,7 @@ namespace UnityEngine
 				return new Vector3(Wrap(ex * Deg), Wrap(ey * Deg), Wrap(ez * Deg));
 			}
 		}
-		static float Wrap(float a) { a %= 360f; return a < 0 ? a + 360f : a; }
+		static float Wrap(float a) { a %= 360f; return a < 0 ? a + 360f : a + 0f; }
 
 		internal Quaternion inverse => new Quaternion(-x, -y, -z, w);
 
