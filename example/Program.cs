@@ -8,7 +8,7 @@ using UnityEngine;
 // player would see.
 public static class Program
 {
-	const float DefaultSpan = 5;
+	const float DefaultSpan = 70;
 
 	public static int Main(string[] args)
 	{
