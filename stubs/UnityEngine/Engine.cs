@@ -66,7 +66,6 @@ namespace UnityEngine
 			{
 				doomed.Remove(d);
 				if (d.obj is GameObject go) Remove(go);
-				else if (d.obj is Component c) { c.destroyed = true; c.gameObject.components.Remove(c); }
 			}
 			StopInactiveRoutines();
 			if (nextLevel == null) return;

@@ -65,7 +65,7 @@ namespace UnityEngine
 		public GameObject gameObject { get; internal set; }
 		internal bool awoken;
 		public Transform transform => gameObject.transform;
-		public new string name { get => gameObject.name; set => gameObject.name = value; }
+		public new string name => gameObject.name;
 		public T GetComponent<T>() where T : class => gameObject.GetComponent<T>();
 		public T[] GetComponentsInChildren<T>() where T : class => gameObject.GetComponentsInChildren<T>();
 		public GUITexture guiTexture => gameObject.guiTexture;
