@@ -41,16 +41,17 @@ namespace UnityEngine
 		float time;
 
 		public bool isPlaying => playing && gameObject.activeInHierarchy;
-		public bool IsAlive(bool withChildren) => (withChildren ? GetComponentsInChildren<ParticleSystem>() : new[] { this }).Any(p => p.isPlaying);
+		ParticleSystem[] Systems(bool withChildren) => withChildren ? GetComponentsInChildren<ParticleSystem>() : new[] { this };
+		public bool IsAlive(bool withChildren) => Systems(withChildren).Any(p => p.isPlaying);
 		public void Play() => Play(true);
 		public void Play(bool withChildren)
 		{
-			foreach (var p in withChildren ? GetComponentsInChildren<ParticleSystem>() : new[] { this })
+			foreach (var p in Systems(withChildren))
 				if (!p.playing) { p.playing = true; p.time = 0; }
 		}
 		public void Stop(bool withChildren)
 		{
-			foreach (var p in withChildren ? GetComponentsInChildren<ParticleSystem>() : new[] { this }) p.playing = false;
+			foreach (var p in Systems(withChildren)) p.playing = false;
 		}
 
 		// It plays from the start whenever its object is switched on.
@@ -84,7 +85,7 @@ namespace UnityEngine
 		void Begin(string name)
 		{
 			AnimationState clip = clips.First(c => c.name == name);
-			playing.Add(new AnimationState { name = name, length = clip.length, end = clip.length });
+			playing.Add(new AnimationState { name = name, end = clip.length });
 		}
 		public bool Play(string name)
 		{

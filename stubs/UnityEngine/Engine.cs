@@ -107,9 +107,7 @@ namespace UnityEngine
 
 		internal static void Send(MonoBehaviour b, string message) => Method(b.GetType(), message)?.Invoke(b, null);
 
-		internal static void StartRoutine(MonoBehaviour owner, IEnumerator routine) => Step(owner, routine);
-
-		static void Step(MonoBehaviour owner, IEnumerator routine)
+		internal static void Step(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (!routine.MoveNext()) return;
 			float wait = routine.Current is WaitForSeconds w ? w.seconds : Time.deltaTime;
@@ -163,15 +161,15 @@ namespace UnityEngine
 	// Keys are kept in PlayerPrefs.txt in the working folder, one "key=value" a line.
 	public static class PlayerPrefs
 	{
-		const string File = "PlayerPrefs.txt";
-		static List<string> Lines() => System.IO.File.Exists(File) ? System.IO.File.ReadAllLines(File).ToList() : new List<string>();
+		const string Path = "PlayerPrefs.txt";
+		static List<string> Lines() => File.Exists(Path) ? File.ReadAllLines(Path).ToList() : new List<string>();
 		public static bool HasKey(string key) => Lines().Any(l => l.StartsWith(key + "="));
 		public static void SetInt(string key, int value)
 		{
 			var lines = Lines();
 			lines.RemoveAll(l => l.StartsWith(key + "="));
 			lines.Add(key + "=" + value);
-			System.IO.File.WriteAllLines(File, lines);
+			File.WriteAllLines(Path, lines);
 		}
 	}
 }

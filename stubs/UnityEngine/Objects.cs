@@ -95,7 +95,7 @@ namespace UnityEngine
 		}
 
 		public void StartCoroutine(string methodName) =>
-			Application.StartRoutine(this, (IEnumerator)Application.Method(GetType(), methodName).Invoke(this, null));
+			Application.Step(this, (IEnumerator)Application.Method(GetType(), methodName).Invoke(this, null));
 	}
 
 	public class Transform : Component, IEnumerable
