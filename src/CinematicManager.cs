@@ -147,9 +147,9 @@ public class CinematicManager : MonoBehaviour {
 				NamePresents.gameObject.SetActive(true);
 				
 				// The authored camera angle is kept as the tilt target, and the camera starts
-				// pitched to -75 so shot 0 can raise it back up.
+				// pitched to -75, with its authored yaw and roll, so shot 0 can raise it back up.
 				_startingCameraRotation = Cameras[_scene].transform.rotation.eulerAngles;
-				Vector3 euler = new Vector3(-75f,0,0);
+				Vector3 euler = new Vector3(-75f,_startingCameraRotation.y,_startingCameraRotation.z);
 				Cameras[_scene].transform.rotation = 
 					Quaternion.Euler(euler);
                 
@@ -333,7 +333,7 @@ public class CinematicManager : MonoBehaviour {
 						go.GetComponent<CharacterController>().SimpleMove(go.transform.TransformDirection(Vector3.forward) * 2f);
 				
 					//Scene camera get up
-					if(Cameras[_scene].transform.rotation.eulerAngles.x < _startingCameraRotation.x)
+					if(Mathf.DeltaAngle(Cameras[_scene].transform.rotation.eulerAngles.x, _startingCameraRotation.x) > 0)
 					{
 						Cameras[_scene].transform.Rotate(new Vector3(1,0,0) * Time.deltaTime * 12.5f);
 					}

@@ -484,6 +484,14 @@ public class GameAddons : MonoBehaviour {
 					Color c = Ground.renderer.materials[(int)this._currentSeason].color;
 					c.a = 1.0f;
 					Ground.renderer.materials[(int)this._currentSeason].color = c;
+					// The layer below is covered now. It is cleared so that spring, which only fades
+					// out winter's layer, shows the base material 0.
+					if((int)this._currentSeason > 1)
+					{
+						c = Ground.renderer.materials[(int)this._currentSeason - 1].color;
+						c.a = 0.0f;
+						Ground.renderer.materials[(int)this._currentSeason - 1].color = c;
+					}
 					Debug.Log("Ground Alpha Complete!");
 					exitCheck = true;
 				}
@@ -501,7 +509,8 @@ public class GameAddons : MonoBehaviour {
 			}
 			
 
-			if(exitCheck == true)
+			// The super cannon only advances inside this loop, so the change also waits for it.
+			if(exitCheck == true && !this._startStaceySuperCannon)
 			{
 				Debug.Log("Update Seasons complete!");
 				this._updateSeasons = false;
@@ -519,7 +528,8 @@ public class GameAddons : MonoBehaviour {
 			this.Cat.SetActive(true);
 			
 			// Assumes exactly four seasons. Only the current season's effects stay active, the sky
-			// is set at once, and every ground material except 0 turns transparent.
+			// is set at once, and every ground material except 0 turns transparent but the current
+			// season's, which turns opaque.
 			for(int i = 0; i < 4; i++)
 			{
 				if(i != (int)this._currentSeason)
@@ -540,7 +550,7 @@ public class GameAddons : MonoBehaviour {
 						if(j != 0)
 						{
 							Color c = Ground.renderer.materials[j].color;
-							c.a = 0.0f;
+							c.a = j == (int)this._currentSeason ? 1.0f : 0.0f;
 							Ground.renderer.materials[j].color = c;
 						}
 					}

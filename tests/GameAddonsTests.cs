@@ -142,7 +142,7 @@ public class GameAddonsTests
 	}
 
 	[Fact]
-	public void FourSeasonChangesEndInSpringWithTheWinterLayerClear()
+	public void FourSeasonChangesEndInSpringWithOnlyTheBaseGroundShown()
 	{
 		GameAddons addons = Load();
 		for (int i = 0; i < 4; i++)
@@ -150,9 +150,20 @@ public class GameAddonsTests
 			addons.SeasonChange();
 			Application.Run(3);
 		}
-		Assert.Equal(0, addons.Ground.renderer.materials[3].color.a);
+		Assert.All(addons.Ground.renderer.materials[1..], m => Assert.Equal(0, m.color.a));
 		Assert.True(addons.Environment3D[0].isPlaying);
 		Assert.False(addons.Environment3D[3].loop);
+	}
+
+	[Fact]
+	public void AGroundThatBlendsFasterThanTheSuperCannonStillWaitsForIt()
+	{
+		GameAddons addons = Load();
+		addons.Smooth = 5;
+		addons.SeasonChange();
+		Application.Run(3);
+		Assert.True(addons.Cat.activeSelf);
+		Assert.False(addons.Tank.activeSelf);
 	}
 
 	[Fact]
@@ -169,6 +180,7 @@ public class GameAddonsTests
 		{
 			Assert.Equal(i == 1, addons.Environment3D[i].gameObject.activeSelf);
 			Assert.Equal(i == 1, addons.Environment2D[i].gameObject.activeSelf);
+			Assert.Equal(i <= 1 ? 1 : 0, addons.Ground.renderer.materials[i].color.a);
 		}
 	}
 }

@@ -64,6 +64,14 @@ public class IntroTests
 	}
 
 	[Fact]
+	public void ShotZeroTiltsTheCameraBackToItsAuthoredPitch()
+	{
+		CinematicManager manager = Cutscene();
+		Application.Run(9.9f);
+		Assert.InRange(manager.Cameras[0].transform.rotation.eulerAngles.x, 10f, 10.5f);
+	}
+
+	[Fact]
 	public void SkipButtonClickLoadsTheGameAndAClickBesideItDoesNot()
 	{
 		Cutscene();

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: vectors, rotations, colours and rectangles.
+// Stand-in for the Unity engine: vectors, rotations, angles, colours and rectangles.
 using System;
 
 namespace UnityEngine
@@ -99,6 +99,16 @@ namespace UnityEngine
 		{
 			Vector3 f = forward.normalized;
 			return Euler((float)Math.Asin(Math.Clamp(-f.y, -1f, 1f)) * Deg, (float)Math.Atan2(f.x, f.z) * Deg, 0);
+		}
+	}
+
+	public static class Mathf
+	{
+		// The shortest turn from current to target, in degrees, from -180 to 180.
+		public static float DeltaAngle(float current, float target)
+		{
+			float d = (target - current) % 360f;
+			return d > 180f ? d - 360f : d < -180f ? d + 360f : d;
 		}
 	}
 
