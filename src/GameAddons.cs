@@ -373,7 +373,7 @@ public class GameAddons : MonoBehaviour {
 			else
 			{
 				// In spring, the base material 0 is forced opaque once per change (_springCheck),
-				// while layer 3 fades out instead.
+				// while winter's layer fades out instead.
 				if(this.Ground.renderer.materials[0].color.a != 1.0f)
 				{
 					if(!this._springCheck)
@@ -384,11 +384,11 @@ public class GameAddons : MonoBehaviour {
 					
 				}
 				
-				if(this.Ground.renderer.materials[3].color.a > 0.0f)
+				if(this.Ground.renderer.materials[(int)Seasons.Winter].color.a > 0.0f)
 				{
-					Color c = Ground.renderer.materials[3].color;
+					Color c = Ground.renderer.materials[(int)Seasons.Winter].color;
 					c.a = 0.0f;
-					Ground.renderer.materials[3].color = Color.Lerp(Ground.renderer.materials[3].color, c, Smooth*Time.deltaTime);
+					Ground.renderer.materials[(int)Seasons.Winter].color = Color.Lerp(Ground.renderer.materials[(int)Seasons.Winter].color, c, Smooth*Time.deltaTime);
 					Debug.Log("Groundcheck ready!");
 					this._groundCheck = true;
 				}
@@ -398,12 +398,12 @@ public class GameAddons : MonoBehaviour {
 			if(!this.Environment3D[(int)this._currentSeason].isPlaying || !this.Environment3D[(int)this._currentSeason].gameObject.activeSelf)
 			{
 				Debug.Log("Environment Check");
-				// Index of the previous season, wrapping 0 to 3. Its particles stop looping so
-				// they die out instead of being cut off.
+				// Index of the previous season, wrapping Spring to Winter. Its particles stop
+				// looping so they die out instead of being cut off.
 				int i = (int)this._currentSeason - 1;
-				if(this._currentSeason == 0)
+				if(this._currentSeason == Seasons.Spring)
 				{
-					i = 3;
+					i = (int)Seasons.Winter;
 				}
 				
 				if(this.Environment3D[i].gameObject.activeSelf)
@@ -498,11 +498,11 @@ public class GameAddons : MonoBehaviour {
 			}
 			else
 			{
-				if(Ground.renderer.materials[3].color.a <= .1f)
+				if(Ground.renderer.materials[(int)Seasons.Winter].color.a <= .1f)
 				{
-					Color c = Ground.renderer.materials[3].color;
+					Color c = Ground.renderer.materials[(int)Seasons.Winter].color;
 					c.a = 0.0f;
-					Ground.renderer.materials[3].color = c;
+					Ground.renderer.materials[(int)Seasons.Winter].color = c;
 					Debug.Log("Ground Alpha Complete!");
 					exitCheck = true;
 				}
@@ -576,9 +576,7 @@ public class GameAddons : MonoBehaviour {
 			}
 			else
 			{
-				int i = (int)this._currentSeason;
-				i++;
-				this._currentSeason = (Seasons)i;
+				this._currentSeason++;
 				Debug.Log("Current Season: " + this._currentSeason.ToString());
 			}
 			this._updateSeasons = true;
