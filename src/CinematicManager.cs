@@ -665,8 +665,7 @@ public class CinematicManager : MonoBehaviour {
 				{
 					
 					
-					// The value 3 equals the length of the cat path built in SceneStart shot 10.
-					if(_pathIndex < 3)
+					if(_pathIndex < FlyingPath.Length)
 					{
 						//Go to next path point
 						Vector3 pathToPoint = FlyingPath[_pathIndex].position - Cat.transform.position;
@@ -678,7 +677,7 @@ public class CinematicManager : MonoBehaviour {
 						//Move toward point
 						else
 						{
-							if(_pathIndex < 3)
+							if(_pathIndex < FlyingPath.Length)
 								Cat.GetComponent<CharacterController>().Move(pathToPoint.normalized * 4f * Time.deltaTime);
 						}
 					}//Shrink Cat
@@ -839,8 +838,7 @@ public class CinematicManager : MonoBehaviour {
 	/// </summary>
 	private void PlayAnimation(GameObject character, AnimState state, bool queue)
 	{
-		Animator anim = null;
-		anim = character.GetComponent<Animator>();
+		Animator anim = character.GetComponent<Animator>();
 		if(anim == null)
 		{
 			anim = character.GetComponentInChildren<Animator>();
@@ -871,7 +869,7 @@ public class CinematicManager : MonoBehaviour {
 		
 		if(!found)
 			Debug.LogError("Can't Find Animation containing (" + state.ToString() + ") in " + 
-						   character.name.ToString());
+						   character.name);
 		else
 		{
 			if(!queue)
