@@ -6,14 +6,14 @@ public class SkipButton : MonoBehaviour {
 
     void Awake()
     {
-		float tempH = Screen.width/405.0f;
-		float tempV = Screen.height/600.0f;
+		float scaleH = Screen.width/405.0f;
+		float scaleV = Screen.height/600.0f;
 		
-		Debug.Log("H: " + tempH + ", V: " + tempV);
-        // Scaled to a 405x600 layout. Height also uses tempH so the button stays square, and y
+		Debug.Log("H: " + scaleH + ", V: " + scaleV);
+        // Scaled to a 405x600 layout. Height also uses scaleH so the button stays square, and y
         // counts from the bottom, placing it 68 scaled units below the top.
-        guiTexture.pixelInset = new Rect(20.0f*tempH,Screen.height - 68.0f*tempV,48.0f*tempH,48.0f*tempH);
-        transform.FindChild("Next").GetComponent<GUITexture>().pixelInset = new Rect(20.0f*tempH,Screen.height - 68.0f*tempV,48.0f*tempH,48.0f*tempH);
+        guiTexture.pixelInset = new Rect(20.0f*scaleH,Screen.height - 68.0f*scaleV,48.0f*scaleH,48.0f*scaleH);
+        transform.FindChild("Next").GetComponent<GUITexture>().pixelInset = new Rect(20.0f*scaleH,Screen.height - 68.0f*scaleV,48.0f*scaleH,48.0f*scaleH);
     }
 	
 	// Use this for initialization
