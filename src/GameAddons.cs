@@ -486,7 +486,7 @@ public class GameAddons : MonoBehaviour {
 					Ground.renderer.materials[(int)this._currentSeason].color = c;
 					// The layer below is covered now. It is cleared so that spring, which only fades
 					// out winter's layer, shows the base material 0.
-					if((int)this._currentSeason > 1)
+					if(this._currentSeason > Seasons.Summer)
 					{
 						c = Ground.renderer.materials[(int)this._currentSeason - 1].color;
 						c.a = 0.0f;
